@@ -40,9 +40,9 @@ public class UIScores : MonoBehaviour
     int finalScore;
 
     string secretKey = "YOUR_SECRET_KEY";
-    string addScoreUrl = "https://www.game-scores.example/MahJong/addscore.php?";
-    string highscoreUrl = "https://www.game-scores.example/MahJong/display.php";
-    string validateUrl = "https://www.game-scores.example/forum/validuser.php?";
+    public string addScoreUrl = "https://www.game-scores.example/MahJong/addscore.php?";
+    public string highscoreUrl = "https://www.game-scores.example/MahJong/display.php";
+    public string validateUrl = "https://www.game-scores.example/forum/validuser.php?";
     int linecount = 3;
     int secondscore = 20;
     int numberMaxListScore = 10;
@@ -270,7 +270,7 @@ public class UIScores : MonoBehaviour
                     words = lines[i].Split(' ');
                     numberlist += "\n\n" + words[0];
                     playerlist += "\n\n" + lines[i].Substring(words[0].Length, lines[i].Length - words[words.Length - 1].Length - words[0].Length);
-                    playerlist = playerlist.Substring(0, playerlist.Length - words[0].Length);
+                    playerlist = playerlist.Substring(0, playerlist.Length - 1);
                     scoreList += "\n\n" + string.Format("{0:n0}", int.Parse(words[words.Length - 1]));
                 }
                 numberlist = numberlist.Substring(1);

@@ -10,5 +10,7 @@ namespace Unity.Services.Core.Environments.Internal
         {
             set { m_Current = value; }
         }
+
+        string IEnvironments.Current => m_Current;
     }
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIAbout : MonoBehaviour
+{
+    public static bool unlocked = false;
+    public static int koins = 0;
+}

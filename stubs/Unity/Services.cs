@@ -1,0 +1,5 @@
+// Stand-in for Unity Services Core: the marker interface of its service components.
+namespace Unity.Services.Core.Internal
+{
+    public interface IServiceComponent { }
+}
