@@ -22,16 +22,7 @@ public static class Player
         Start(args);
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
-        {
-            try
-            {
-                Console.Write(Run(line));
-            }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
-            {
-                Console.WriteLine("bad command: " + line);
-            }
-        }
+            Console.Write(Run(line));
     }
 
     public static void Start(params string[] args)

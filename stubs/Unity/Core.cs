@@ -201,7 +201,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-            return File.Exists(file) ? new TextAsset { name = path, text = File.ReadAllText(file) } as T : null;
+            return File.Exists(file) ? new TextAsset { text = File.ReadAllText(file) } as T : null;
         }
     }
 

@@ -10,7 +10,7 @@ namespace UnityEngine.XR
     }
 
     [Flags]
-    public enum InputDeviceCharacteristics { None = 0, HeadMounted = 1, HeldInHand = 4, Left = 256, Right = 512 }
+    public enum InputDeviceCharacteristics { HeldInHand = 4, Left = 256, Right = 512 }
 
     public struct InputFeatureUsage<T>
     {
