@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test is a new run of the game in a folder of its own: the statics that the engine, the scripts and the host keep start again.
+// Each test is a new run of the game with no saved preferences: the statics that the engine, the scripts and the host keep start again.
 public abstract class PlayerTest
 {
     static readonly Dictionary<FieldInfo, object> startValues = new[] { typeof(UISettings), typeof(GameObject), typeof(Player) }
@@ -20,7 +20,8 @@ public abstract class PlayerTest
     protected PlayerTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "MacJongTests")).FullName);
+        File.Delete("PlayerPrefs.txt");
         NewRun();
     }
 
