@@ -111,6 +111,11 @@ public class GameSceneTests : PlayerTest
             Assert.Equal(UISettings.lockTable || XRInteractRotate.animating ? 0f : -40f, Vector3.SignedAngle(before, table.transform.forward, Vector3.up), 3);
             UISettings.lockTable = XRInteractRotate.animating = false;
         }
+        Vector3 start = table.transform.forward;
+        table.SendMessage("OnTriggerEnter", tip.GetComponent<Collider>());
+        tip.transform.position = new Vector3(0.5f, 0, 0.5f);
+        Run("frames 1");
+        Assert.Equal(45f, Vector3.SignedAngle(start, table.transform.forward, Vector3.up), 3);
     }
 
     [Fact]

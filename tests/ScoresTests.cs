@@ -45,6 +45,18 @@ public class ScoresTests : PlayerTest, IDisposable
     }
 
     [Fact]
+    public void AnEmptyBoardEndsTheLoadingMessage()
+    {
+        server.Close();
+        File.WriteAllText("scores.txt", "");
+        HttpListener empty = ScoreServer.Start(new Uri(url).Port, "scores.txt", "YOUR_SECRET_KEY");
+        Player.Start("--scores", url);
+        Run("click buttonScores", "frames 1");
+        empty.Close();
+        Assert.Null(Show("textErrorMessageGlobal"));
+    }
+
+    [Fact]
     public void TheLocalListKeepsThisMachinesTenBestScoresAcrossRuns()
     {
         Player.Start("--scores", url);

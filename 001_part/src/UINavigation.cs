@@ -62,7 +62,7 @@ public class UINavigation : MonoBehaviour
                 OnDemandRendering.renderFrameInterval = 1;
             else if (sceneName == "Game")
             {
-                Texture2D tex2 = new Texture2D(512, 512, TextureFormat.RGB24, false);
+                Texture2D tex2 = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
                 tex2.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
                 tex2.Apply();
 

@@ -241,13 +241,17 @@ public class UIScores : MonoBehaviour
         else
         {
             puntajes = hs_get.downloadHandler.text;
+            errormsgGlobal = "";
 
             lines = puntajes.Split('\n');
             linecount = lines.Length - 1;
 
-            words = lines[linecount - 1].Split(' ');
-            int last = words.Length - 1;
-            lastscore = int.Parse(words[last]);
+            if (linecount > 0)
+            {
+                words = lines[linecount - 1].Split(' ');
+                int last = words.Length - 1;
+                lastscore = int.Parse(words[last]);
+            }
 
 
             if (lines.Length > 9 && !string.IsNullOrEmpty(lines[9]))
@@ -259,8 +263,6 @@ public class UIScores : MonoBehaviour
 
             if (lines.Length > 1)
             {
-                errormsgGlobal = "";
-
                 numberlist = "";
                 playerlist = "";
                 scoreList = "";

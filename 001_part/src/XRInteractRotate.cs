@@ -86,7 +86,7 @@ public class XRInteractRotate : MonoBehaviour
             return;
 
         Vector3 currentVector = Vector3.ProjectOnPlane(fingertip.position - rotationCenter, transform.up).normalized;
-        if (currentVector.magnitude < 1f || lastVector.magnitude < 1f)
+        if (currentVector == Vector3.zero || lastVector == Vector3.zero)
             return;
 
         float angle = Vector3.SignedAngle(lastVector, currentVector, transform.up);

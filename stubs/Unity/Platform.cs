@@ -53,10 +53,18 @@ namespace UnityEngine
     public class Texture2D : Object
     {
         Color[] pixels = new Color[0];
+        readonly int width, height;
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; }
 
-        public void ReadPixels(Rect source, int destX, int destY) => pixels = (Color[])Screen.pixels.Clone();
+        // Like Unity, a rectangle that does not fit the texture is refused and nothing is read.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            if (destX + source.width > width || destY + source.height > height)
+                Console.Error.WriteLine("Trying to read pixel out of bounds");
+            else
+                pixels = (Color[])Screen.pixels.Clone();
+        }
 
         public void Apply() { }
 
