@@ -39,7 +39,7 @@ public class UINavigation : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             isMobile = true;
     
-        SetLanguageButttons();
+        SetLanguageButtons();
         InitializeInterfaz();
         loadedScene = true;
 
@@ -97,7 +97,7 @@ public class UINavigation : MonoBehaviour
     void Update()
     {
         if (sceneName == "Settings")
-            SetLanguageButttons();
+            SetLanguageButtons();
     }
 
     private void InitializeInterfaz()
@@ -113,7 +113,7 @@ public class UINavigation : MonoBehaviour
         buttonAbout.GetComponentInChildren<Text>().color = sceneName == "About" ? Color.black : Color.white;
     }
 
-    void SetLanguageButttons()
+    void SetLanguageButtons()
     {
         if (changeLanguage || sceneName != "Settings")
         {
